@@ -1,0 +1,101 @@
+using UnityEngine;
+using Script = UnityStandardAssets.Characters.FirstPerson.FirstPersonController;
+
+public class PauseMenu : MonoBehaviour {
+
+	//Declare variables
+	public GameObject PauseMenuGO;
+	public bool isPauseActive;
+	public GameObject ControlsGO;
+	public bool isControlsGOEnabled;
+	private Script FPSController;
+
+	//Called at the beginning
+	void Start () {
+
+		PauseMenuGO.SetActive (false);
+		isPauseActive = false;
+		ControlsGO.SetActive (false);
+		isControlsGOEnabled = false;
+		FPSController = GetComponent<Script> ();
+	}
+	
+	//Called when frames come
+	void Update () {
+
+		// Key up is used so the market's key-down Escape handler closes the market before this
+		// runs.
+		if (Input.GetKeyUp (KeyCode.Escape)) {
+			if (!PlayerScript.IsMarketOpen)
+				TogglePauseMenu ();
+		}
+	}
+
+	//Open or close Pause Menu
+	private void TogglePauseMenu () {
+		if (!isPauseActive) {
+			
+			// A time scale of zero stops deltaTime-based timers such as autosave and plant growth.
+			Time.timeScale = 0f;
+			Cursor.visible = true;
+			FPSController.enabled = false;
+			PauseMenuGO.SetActive (true);
+			isPauseActive = true;
+		} 
+		else if (isPauseActive) {
+			Cursor.visible = false;
+			Time.timeScale = 1f;
+			FPSController.enabled = true;
+			PauseMenuGO.SetActive (false);
+			isPauseActive = false;
+			// Closing the pause menu also hides Controls so it never outlives the menu.
+			ControlsGO.SetActive (false);
+			isControlsGOEnabled = false;
+		}
+	}
+
+	//Disable Pause Menu because player enters market
+	public void DisablePauseMenu () {
+		
+		Cursor.visible = false;
+		Time.timeScale = 1f;
+		FPSController.enabled = true;
+		PauseMenuGO.SetActive (false);
+		isPauseActive = false;
+		ControlsGO.SetActive (false);
+		isControlsGOEnabled = false;
+	}
+
+	//Toggle state of Controls GameObject
+	public void ToggleControls () {
+		// Controls can only be toggled while the pause menu is open.
+		if (isPauseActive) {
+			if (!isControlsGOEnabled) {
+
+				isControlsGOEnabled = true;
+				ControlsGO.SetActive (true);
+			} else if (isControlsGOEnabled) {
+
+				isControlsGOEnabled = false;
+				ControlsGO.SetActive (false);
+			}
+		}
+	}
+
+	//Disable Controls
+	public void DisableControlsGO () {
+		isControlsGOEnabled = false;
+		ControlsGO.SetActive (false);
+	}
+
+	//Enable Controls
+	public void EnableControlsGO () {
+		isControlsGOEnabled = true;
+		ControlsGO.SetActive (true);
+	}
+
+	//Exit game
+	public void ExitGame () {
+		Application.Quit ();
+	}
+}
