@@ -88,7 +88,7 @@ public static class Host {
 	public static void LoadingScene () {
 
 		Add<LoadingImage> ("LoadingImage").RotationSpeed = 90f;
-		Add<BackgroundAnimation> ("TitleBackground").RotationSpeed = 2f;
+		Add<BackgroundAnimation> ("TitleBackground").RotationSpeed = 3f;
 		Add<ForegroundAnimation> ("TitleForeground").Speed = 0.5f;
 	}
 
