@@ -103,14 +103,10 @@ namespace UnityEngine {
 		internal bool started;
 
 		//Runs to the first yield at once, then one step a frame
-		public Coroutine StartCoroutine (IEnumerator routine) {
+		public void StartCoroutine (IEnumerator routine) {
 			if (routine.MoveNext ())
 				PlayerLoop.coroutines.Add ((this, routine));
-			return new Coroutine ();
 		}
-	}
-
-	public class Coroutine {
 	}
 
 	public class AsyncOperation {
@@ -218,8 +214,6 @@ namespace UnityEngine {
 				float[] center = { o.transform.position.x, o.transform.position.y, o.transform.position.z }, half = { c.size.x / 2f, c.size.y / 2f, c.size.z / 2f };
 				for (int i = 0; i < 3; i++) {
 					float t1 = (center[i] - half[i] - from[i]) / dir[i], t2 = (center[i] + half[i] - from[i]) / dir[i];
-					if (dir[i] == 0f && Math.Abs (from[i] - center[i]) <= half[i])
-						continue;
 					near = Math.Max (near, Math.Min (t1, t2));
 					far = Math.Min (far, Math.Max (t1, t2));
 				}
