@@ -129,6 +129,8 @@ namespace UnityEngine {
 		public static void Frame () {
 			Time.deltaTime = Time.timeScale / 60f;
 			List<MonoBehaviour> behaviours = SceneManager.objects.SelectMany (o => o.components.OfType<MonoBehaviour> ()).ToList ();
+			//Coroutines started in this frame take their next step in the next one
+			var running = coroutines.ToList ();
 			foreach (MonoBehaviour b in behaviours)
 				if (Runs (b) && !b.started) {
 					b.started = true;
@@ -138,7 +140,7 @@ namespace UnityEngine {
 				foreach (MonoBehaviour b in behaviours)
 					if (Runs (b) && b.started)
 						Call (b, message);
-			foreach (var c in coroutines.ToList ())
+			foreach (var c in running)
 				if (!Runs (c.owner) || !c.routine.MoveNext ())
 					coroutines.Remove (c);
 			Input.Clear ();
@@ -146,7 +148,7 @@ namespace UnityEngine {
 		}
 
 		private static bool Runs (MonoBehaviour b) {
-			return b.enabled && b.gameObject.activeInHierarchy && SceneManager.objects.Contains (b.gameObject);
+			return b.enabled && b.gameObject.activeInHierarchy;
 		}
 
 		//Messages are called by name, as Unity does
