@@ -9,6 +9,7 @@ public class PauseMenu : MonoBehaviour {
 	public GameObject ControlsGO;
 	public bool isControlsGOEnabled;
 	private Script FPSController;
+	private bool marketClosedByEscape;
 
 	//Called at the beginning
 	void Start () {
@@ -23,11 +24,11 @@ public class PauseMenu : MonoBehaviour {
 	//Called when frames come
 	void Update () {
 
-		// Key up is used so the market's key-down Escape handler closes the market before this
-		// runs.
+		// The key up of the Escape whose key down closed the market does not open the pause menu.
 		if (Input.GetKeyUp (KeyCode.Escape)) {
-			if (!PlayerScript.IsMarketOpen)
+			if (!PlayerScript.IsMarketOpen && !marketClosedByEscape)
 				TogglePauseMenu ();
+			marketClosedByEscape = false;
 		}
 	}
 
@@ -54,9 +55,10 @@ public class PauseMenu : MonoBehaviour {
 		}
 	}
 
-	//Disable Pause Menu because player enters market
+	//Disable Pause Menu because player leaves market with Escape
 	public void DisablePauseMenu () {
 		
+		marketClosedByEscape = true;
 		Cursor.visible = false;
 		Time.timeScale = 1f;
 		FPSController.enabled = true;

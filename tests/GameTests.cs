@@ -264,6 +264,10 @@ public class GameTests : IDisposable {
 		Assert.Equal ((1f, 0L), (Time.timeScale, PlayerScript.CurrentWeed));
 		Run ("look Laptop", "press E", "release Escape");
 		Assert.False (pause.PauseMenuGO.activeSelf);
+		Run ("press Escape");
+		Assert.False (pause.PauseMenuGO.activeSelf || PlayerScript.IsMarketOpen);
+		Run ("press Escape");
+		Assert.True (pause.PauseMenuGO.activeSelf);
 		Run ("click ExitGame");
 		Assert.True (PlayerLoop.quit);
 	}
