@@ -89,8 +89,7 @@ public class MarketScript : MonoBehaviour {
 	//Upgrade The Lamps
 	public void UpgradeLights() {
 		
-		// Buying again after the upgrade is not blocked here and charges the cost again.
-		if (PlayerScript.CurrentCash >= LampUpgradeCost) {
+		if (!LampsUpgraded && PlayerScript.CurrentCash >= LampUpgradeCost) {
 			LampsUpgraded = true;
 			LampsChanged = true;
 			PlayerScript.CurrentCash -= LampUpgradeCost;
@@ -100,7 +99,7 @@ public class MarketScript : MonoBehaviour {
 	//Upgrade Soil and Fertilizer
 	public void UpgradeSoilAndFertilizer() {
 		
-		if (PlayerScript.CurrentCash >= SoilAndFertilizerUpgradeCost) {
+		if (!SoilAndFertilizerUpgraded && PlayerScript.CurrentCash >= SoilAndFertilizerUpgradeCost) {
 			SoilAndFertilizerUpgraded = true;
 			PlayerScript.CurrentCash -= SoilAndFertilizerUpgradeCost;
 		}
