@@ -60,7 +60,9 @@ public class MarketScript : MonoBehaviour {
 	public void SellWeed(long Amount) {
 
 		// For example, 50 g at 12 $/g gives 600. PlayerScript reacts to a positive value by
-		// closing the laptop and showing the gain.
+		// closing the laptop and showing the gain. No more than the stock can be sold.
+		if (Amount > PlayerScript.CurrentWeed)
+			return;
 		LastMoneyEarned = Amount * MarketPrice;
 		PlayerScript.CurrentCash += LastMoneyEarned;
 		PlayerScript.CurrentWeed -= Amount; 

@@ -221,9 +221,9 @@ public class GameTests : IDisposable {
 		Assert.False (player.LastCashTxt.drawn);
 		Run ("press E", "click SellAllWeed");
 		Assert.Equal ((100L * MarketScript.MarketPrice, 0L, 0), (PlayerScript.CurrentCash, PlayerScript.CurrentWeed, PlayerScript.HarvestCount));
-		Run ("press E", "click SellAllWeed");
+		Run ("press E", "click SellAllWeed", "click SellWeed 40");
 		Assert.True (player.MarketUI.activeSelf);
-		Assert.Equal (100L * MarketScript.MarketPrice, PlayerScript.CurrentCash);
+		Assert.Equal ((100L * MarketScript.MarketPrice, 0L), (PlayerScript.CurrentCash, PlayerScript.CurrentWeed));
 	}
 
 	[Fact]
