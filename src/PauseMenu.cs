@@ -1,5 +1,5 @@
 using UnityEngine;
-using Script = UnityStandardAssets.Characters.FirstPerson.FirstPersonController;
+using UnityStandardAssets.Characters.FirstPerson;
 
 public class PauseMenu : MonoBehaviour {
 
@@ -8,7 +8,7 @@ public class PauseMenu : MonoBehaviour {
 	public bool isPauseActive;
 	public GameObject ControlsGO;
 	public bool isControlsGOEnabled;
-	private Script FPSController;
+	private FirstPersonController FPSController;
 	private bool marketClosedByEscape;
 
 	//Called at the beginning
@@ -18,7 +18,7 @@ public class PauseMenu : MonoBehaviour {
 		isPauseActive = false;
 		ControlsGO.SetActive (false);
 		isControlsGOEnabled = false;
-		FPSController = GetComponent<Script> ();
+		FPSController = GetComponent<FirstPersonController> ();
 	}
 	
 	//Called when frames come

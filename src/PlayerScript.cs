@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Script = UnityStandardAssets.Characters.FirstPerson.FirstPersonController;
+using UnityStandardAssets.Characters.FirstPerson;
 
 public class PlayerScript : MonoBehaviour {
 
@@ -18,7 +18,7 @@ public class PlayerScript : MonoBehaviour {
 	/// True means the matching spot is empty and may be planted.
 	/// </summary>
 	bool Objectfalse1, Objectfalse2, Objectfalse3, Objectfalse4;
-	private Script FPSController;
+	private FirstPersonController FPSController;
 
 	//Audio
 	public AudioClip WeedPlantAudio;
@@ -64,7 +64,7 @@ public class PlayerScript : MonoBehaviour {
 		MarketUI.SetActive (false);
 		IsMarketOpen = false;
 		Cursor.visible = false;
-		FPSController = GetComponent<Script> ();
+		FPSController = GetComponent<FirstPersonController> ();
 		// Loading runs after UI setup so saved stats replace the static defaults before the first
 		// Update.
 		GetComponent<GameSaver> ().LoadStats ();
