@@ -17,7 +17,7 @@ public class PlayerScript : MonoBehaviour {
 	/// <summary>
 	/// True means the matching spot is empty and may be planted.
 	/// </summary>
-	bool Objectfalse1, Objectfalse2, Objectfalse3, Objectfalse4;
+	bool isWeedPlace1Empty, isWeedPlace2Empty, isWeedPlace3Empty, isWeedPlace4Empty;
 	private FirstPersonController FPSController;
 
 	//Audio
@@ -47,10 +47,10 @@ public class PlayerScript : MonoBehaviour {
 		WeedObject2.SetActive (false);
 		WeedObject3.SetActive (false);
 		WeedObject4.SetActive (false);
-		Objectfalse1 = true;
-		Objectfalse2 = true;
-		Objectfalse3 = true;
-		Objectfalse4 = true;
+		isWeedPlace1Empty = true;
+		isWeedPlace2Empty = true;
+		isWeedPlace3Empty = true;
+		isWeedPlace4Empty = true;
 		waitForPickupSound = 0f;
 		pickupSoundPlayed = true;
 		curAlphaCashFade = 1f;
@@ -88,30 +88,30 @@ public class PlayerScript : MonoBehaviour {
 				Debug.Log (hit.collider.gameObject.tag);
 				//Plant Weed
 				if (hit.collider.gameObject.tag == "WeedPlace") {
-					if (Objectfalse1) {
+					if (isWeedPlace1Empty) {
 						WeedObject1.SetActive (true);
-						Objectfalse1 = false;
+						isWeedPlace1Empty = false;
 						GetComponent<AudioSource> ().PlayOneShot (WeedPlantAudio);
 					}
 				}
 				if (hit.collider.gameObject.tag == "WeedPlace2") {
-					if (Objectfalse2) {
+					if (isWeedPlace2Empty) {
 						WeedObject2.SetActive (true);
-						Objectfalse2 = false;
+						isWeedPlace2Empty = false;
 						GetComponent<AudioSource> ().PlayOneShot (WeedPlantAudio);
 					}
 				}
 				if (hit.collider.gameObject.tag == "WeedPlace3") {
-					if (Objectfalse3) {
+					if (isWeedPlace3Empty) {
 						WeedObject3.SetActive (true);
-						Objectfalse3 = false;
+						isWeedPlace3Empty = false;
 						GetComponent<AudioSource> ().PlayOneShot (WeedPlantAudio);
 					}
 				}
 				if (hit.collider.gameObject.tag == "WeedPlace4") {
-					if (Objectfalse4) {
+					if (isWeedPlace4Empty) {
 						WeedObject4.SetActive (true);
-						Objectfalse4 = false;
+						isWeedPlace4Empty = false;
 						GetComponent<AudioSource> ().PlayOneShot (WeedPlantAudio);
 					}
 				}
@@ -127,7 +127,7 @@ public class PlayerScript : MonoBehaviour {
 						// Replant runs before the object is deactivated so the grow state resets
 						// while it is still active.
 						hit.collider.gameObject.GetComponent<WeedGrow> ().Replant ();
-						Objectfalse1 = true;
+						isWeedPlace1Empty = true;
 						WeedObject1.SetActive (false);
 						HarvestCount++;
 						Debug.Log ("Hcount " + HarvestCount);
@@ -139,7 +139,7 @@ public class PlayerScript : MonoBehaviour {
 						MarketScript.LastWeedEarned = hit.collider.gameObject.GetComponent<WeedGrow> ().ReceiveYield ();
 						CurrentWeed += MarketScript.LastWeedEarned;
 						hit.collider.gameObject.GetComponent<WeedGrow> ().Replant ();
-						Objectfalse2 = true;
+						isWeedPlace2Empty = true;
 						WeedObject2.SetActive (false);
 						HarvestCount++;
 						Debug.Log ("Hcount " + HarvestCount);
@@ -151,7 +151,7 @@ public class PlayerScript : MonoBehaviour {
 						MarketScript.LastWeedEarned = hit.collider.gameObject.GetComponent<WeedGrow> ().ReceiveYield ();
 						CurrentWeed += MarketScript.LastWeedEarned;
 						hit.collider.gameObject.GetComponent<WeedGrow> ().Replant ();
-						Objectfalse3 = true;
+						isWeedPlace3Empty = true;
 						WeedObject3.SetActive (false);
 						HarvestCount++;
 						Debug.Log ("Hcount " + HarvestCount);
@@ -163,7 +163,7 @@ public class PlayerScript : MonoBehaviour {
 						MarketScript.LastWeedEarned = hit.collider.gameObject.GetComponent<WeedGrow> ().ReceiveYield ();
 						CurrentWeed += MarketScript.LastWeedEarned;
 						hit.collider.gameObject.GetComponent<WeedGrow> ().Replant ();
-						Objectfalse4 = true;
+						isWeedPlace4Empty = true;
 						WeedObject4.SetActive (false);
 						HarvestCount++;
 						Debug.Log ("Hcount " + HarvestCount);
