@@ -246,10 +246,10 @@ public class PlayerScript : MonoBehaviour {
 	void FixedUpdate () {
 
 		//Write Weed and Cash
-		curWeedTxt.text = string.Empty + CurrentWeed + "g";
-		curWeedShadowTxt.text = string.Empty + CurrentWeed + "g";
-		curCashTxt.text = string.Empty + CurrentCash + "$";
-		curCashShadowTxt.text = string.Empty + CurrentCash + "$";
+		curWeedTxt.text = CurrentWeed + "g";
+		curWeedShadowTxt.text = CurrentWeed + "g";
+		curCashTxt.text = CurrentCash + "$";
+		curCashShadowTxt.text = CurrentCash + "$";
 	}
 
 	//Wait for the specified time to play the pickup sound
