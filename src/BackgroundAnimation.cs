@@ -20,7 +20,7 @@ public class BackgroundAnimation : MonoBehaviour {
 		// Compares the quaternion's y component, not an angle; it reaches zero as the rotation
 		// about Y reaches zero.
 		if(transform.rotation.y > 0) {
-			transform.Rotate(new Vector3(0f, -1f, 0f), RotationSpeed * Time.deltaTime);
+			transform.Rotate(Vector3.down, RotationSpeed * Time.deltaTime);
 		}
 		else {
 			AnimationDone = true;

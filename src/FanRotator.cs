@@ -15,6 +15,6 @@ public class FanRotator : MonoBehaviour {
 
 		// Scaled by deltaTime so the fan turns RotationSpeed degrees per second about the world-up
 		// axis.
-		transform.Rotate(new Vector3(0f, 1f, 0f), RotationSpeed * Time.deltaTime);
+		transform.Rotate(Vector3.up, RotationSpeed * Time.deltaTime);
 	}
 }

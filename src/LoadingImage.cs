@@ -20,7 +20,7 @@ public class LoadingImage : MonoBehaviour {
 	//Called when frames come
 	void Update () {
 
-		transform.Rotate (new Vector3 (0f, 0f, 1f), RotationSpeed * Time.deltaTime);
+		transform.Rotate (Vector3.forward, RotationSpeed * Time.deltaTime);
 
 		//Skip waiting on key press
 		if (Input.GetKeyDown (KeyCode.Space) || Input.GetKeyDown (KeyCode.Return) || Input.GetKeyDown (KeyCode.KeypadEnter)) {
