@@ -79,7 +79,7 @@ public class ShowTutorial : MonoBehaviour {
 					TutorialText1.GetComponent<Image> ().CrossFadeAlpha (0.0f, 0.15f, false);
 					TutorialText1.GetComponentInChildren<Text> ().CrossFadeAlpha (0f, 0.15f, false);
 					if (timeToFadeOut <= -2) {
-						// With timeToFadeOut at 5, panel 1 fades at 7 s after appearing, panel 2
+						// With timeToFadeOut at 5, panel 1 fades 7 s after the scene starts, panel 2
 						// shows at 9 s, fades at 14 s, panel 3 shows at 15 s and fades at 21 s.
 						Color TutorialText2ImageColor = TutorialText2.GetComponent<Image> ().color;
 						TutorialText2ImageColor.a = 1.0f;
